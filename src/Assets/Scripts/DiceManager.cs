@@ -535,7 +535,11 @@ public class DiceManager : MonoBehaviour {
 
     public void EndEdit()
     {
-		if (!NewSelectedDie.Equals(SelectedDie))
+		if (editMode.Equals("New"))
+		{
+			AddDie(NewSelectedDie, true, false);
+		}
+		else if (!NewSelectedDie.Equals(SelectedDie))
 		{
 	        _loadedDice[SelectedDieID] = NewSelectedDie;
 		}

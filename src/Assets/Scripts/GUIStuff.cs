@@ -105,9 +105,9 @@ public class GUIStuff : MonoBehaviour
 	void OnGUI()
 	{	
 		// Since debug text is blank by default, this won't show up unless it has be set to something.
-		if(!string.IsNullOrEmpty(AppManager.DebugText))
+		if(!string.IsNullOrEmpty(DebugText))
 		{
-			GUI.Box(debugRect, AppManager.DebugText, debugStyle);
+			GUI.Box(debugRect, DebugText, debugStyle);
 		}
 		if(showCheckMark)
 		{
