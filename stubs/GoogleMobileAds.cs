@@ -12,8 +12,7 @@ namespace GoogleMobileAds.Api
 
 	public enum AdPosition
 	{
-		Top,
-		Bottom
+		Top
 	}
 
 	public class AdRequest
