@@ -117,8 +117,13 @@ public class JobTests
 	[Fact]
 	public void LockedDieSitsOutTheNextRollAndKeepsItsValue()
 	{
-		Host host = Start();
+		// die 0 rolls its highest; set to explode and locked, it does not explode in the next roll.
+		Host host = Start(5);
 		int kept = Value(Roll(host), 0);
+		Assert.Equal(6, kept);
+		host.Do("tap preview 0");
+		host.Do("tap bomb");
+		host.Do("wait 1");
 		host.Do("tap preview 0");
 		string screen = host.Do("tap lockimage");
 		Assert.Equal("Locked", Slot(screen, 0)[4].Value);
@@ -128,6 +133,7 @@ public class JobTests
 		Assert.Equal("Locked", Slot(screen, 0)[4].Value);
 		Assert.Equal("Shaking", Slot(screen, 1)[4].Value);
 		screen = host.Do("wait 3");
+		Assert.DoesNotContain("explosion", screen);
 		Assert.Equal(kept, Value(screen, 0));
 		Assert.Equal("hidden", Slot(screen, 0)[5].Value);
 		Assert.Contains("TotalText \"" + (kept + Value(screen, 1)) + "\"", screen);

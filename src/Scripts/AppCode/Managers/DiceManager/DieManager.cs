@@ -528,7 +528,7 @@ public class DieManager : MonoBehaviour {
 	
 	public bool ExplodeDie() {
 
-		if(Explodes) {
+		if(Explodes && dieState != DieState.Locked) {
 			if(_dieRollValue == _dieScript.MaxDieValue) {
 				_diceMgr.AddModValue(_dieRollValue);
 				_diceMgr.LockDownDice();
