@@ -129,22 +129,22 @@ public class CamControl : MonoBehaviour {
 			    {
 				    zooming = true;
 				    zoomTiming = false;
-				    Vector3 turtle = myTransform.position;
-				    startZoomPosition = turtle;
+				    Vector3 zoomPosition = myTransform.position;
+				    startZoomPosition = zoomPosition;
 
-				    if (turtle.y >= zoom3Pos)
+				    if (zoomPosition.y >= zoom3Pos)
 				    {
-					    turtle.y = zoom2Pos;
+					    zoomPosition.y = zoom2Pos;
 				    }
-				    else if (turtle.y >= zoom2Pos)
+				    else if (zoomPosition.y >= zoom2Pos)
 				    {
-					    turtle.y = zoom1Pos;
+					    zoomPosition.y = zoom1Pos;
 				    }
-				    else if (turtle.y >= zoom1Pos)
+				    else if (zoomPosition.y >= zoom1Pos)
 				    {
-					    turtle.y = zoom3Pos;
+					    zoomPosition.y = zoom3Pos;
 				    }
-				    endZoomPosition = turtle;
+				    endZoomPosition = zoomPosition;
 				    zoomDistance = Vector3.Distance(startZoomPosition, endZoomPosition);
 
 			    }

@@ -636,15 +636,15 @@ public class DiceManager : MonoBehaviour {
         {
 	        if (GoogleAnalytics.instance)
 	        {
-		        int tempDice = 0;
+		        int enabledDice = 0;
 		        for (int i = 0; i < Dice.Count; i++)
 		        {
 			        if (Dice[i].DieEnabled)
 			        {
-				        tempDice++;
+				        enabledDice++;
 			        }
 		        }
-		        GoogleAnalytics.instance.LogScreen(tempDice.ToString() + " Dice Thrown");
+		        GoogleAnalytics.instance.LogScreen(enabledDice.ToString() + " Dice Thrown");
 	        }
         }
 		
@@ -660,9 +660,9 @@ public class DiceManager : MonoBehaviour {
             {
                 continue;
             }
-            int holder = Dice[i].GetDieValue();
-            _lastRollTotal += holder;
-            _rollValues.Add(holder);
+            int dieValue = Dice[i].GetDieValue();
+            _lastRollTotal += dieValue;
+            _rollValues.Add(dieValue);
         }
 		
         UnlockDice();

@@ -140,14 +140,14 @@ public class DiePhysics : MonoBehaviour {
 	public int CalcSideUp()
 	{
 		// Going with the highest transform value.
-		float theHighestTransform = -5.0f;
+		float theHighestY = -5.0f;
 		int theFoundValue = 0;
 		string theFoundDie = string.Empty;
 		
 		foreach(Transform child in transform) {
-			if(child.position.y > theHighestTransform) {
+			if(child.position.y > theHighestY) {
 				theFoundDie = child.name;
-				theHighestTransform = child.position.y;
+				theHighestY = child.position.y;
 			}
 		}
 		

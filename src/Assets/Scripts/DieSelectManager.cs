@@ -103,14 +103,14 @@ public class DieSelectManager : MonoBehaviour
 		
 		dieSelected = false;
 		diceMgr.NewSelectedDie = dietype;
-		foreach(Transform go in this.transform)
+		foreach(Transform child in this.transform)
 		{
-			if (go.name.Equals(dietype))
+			if (child.name.Equals(dietype))
 			{
 				GameObject arrow = GameObject.Find("SelectMarker");
 				if (arrow != null)
 				{
-					Vector3 pos = go.transform.position;
+					Vector3 pos = child.position;
 					pos.y -= 0.5f;
 					arrow.transform.position = pos;
 					arrow.renderer.enabled = true;
