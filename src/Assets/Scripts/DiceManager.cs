@@ -274,7 +274,7 @@ public class DiceManager : MonoBehaviour {
             bool Finished = true;
             for (int i = 0; i < Dice.Count; i++)
             {
-                dieScript = Dice[i].GetComponent<DieManager>();
+                dieScript = Dice[i];
                 if (!dieScript.DieEnabled)
                 {
                     continue;
@@ -562,7 +562,7 @@ public class DiceManager : MonoBehaviour {
 		DieManager tempScript;
         for(int i=0;i<Dice.Count;i++)
         {
-            tempScript = Dice[i].GetComponent<DieManager>();
+            tempScript = Dice[i];
 			if (tempScript.dieState!=DieManager.DieState.Locked)
 			{
 		        tempScript.ClearValue();
@@ -580,7 +580,7 @@ public class DiceManager : MonoBehaviour {
         List<DieManager> AvailableToThrow = new List<DieManager>();
         for (int i = 0; i < Dice.Count; i++)
         {
-            tempScript = Dice[i].GetComponent<DieManager>();
+            tempScript = Dice[i];
             if (tempScript.dieState == DieManager.DieState.Shaking)
             {
                 AvailableToThrow.Add(tempScript);

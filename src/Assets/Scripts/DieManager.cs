@@ -119,7 +119,7 @@ public class DieManager : MonoBehaviour {
 			if(child.name.Equals("Camera")) {
 				Camera tempCam = child.GetComponent<Camera>();
 				float camSize = 0.14f;
-				tempCam.rect = new Rect((float)id * camSize , 0.0f , camSize , camSize * 0.67f);
+				tempCam.rect = new Rect(id * camSize , 0.0f , camSize , camSize * 0.67f);
 				break;
 			}
 		}

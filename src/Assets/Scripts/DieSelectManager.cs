@@ -72,17 +72,17 @@ public class DieSelectManager : MonoBehaviour
 		infoRect.height = SCREEN_HEIGHT*0.05f;
 		infoRect.x = (SCREEN_WIDTH - infoRect.width) / 2;
 		infoRect.y = SCREEN_HEIGHT*0.15f;
-		infoStyle.fontSize = (int)((float)24 * ((float)SCREEN_WIDTH / (float)500));
+		infoStyle.fontSize = (int)(24 * ((float)SCREEN_WIDTH / 500));
 		
-		_disableRect.width = 0.15f*(float)SCREEN_WIDTH;
-		_disableRect.height = 0.08f*(float)SCREEN_HEIGHT;
-		_disableRect.x = ((float)SCREEN_WIDTH*0.32f);
-		_disableRect.y = ((float)SCREEN_HEIGHT*0.79f);
+		_disableRect.width = 0.15f*SCREEN_WIDTH;
+		_disableRect.height = 0.08f*SCREEN_HEIGHT;
+		_disableRect.x = SCREEN_WIDTH*0.32f;
+		_disableRect.y = SCREEN_HEIGHT*0.79f;
 		
-		OKRect.width = 0.15f*(float)SCREEN_WIDTH;
-		OKRect.height = 0.1f*(float)SCREEN_HEIGHT;
-		OKRect.x = ((float)SCREEN_WIDTH*0.52f);
-		OKRect.y = ((float)SCREEN_HEIGHT*0.78f);
+		OKRect.width = 0.15f*SCREEN_WIDTH;
+		OKRect.height = 0.1f*SCREEN_HEIGHT;
+		OKRect.x = SCREEN_WIDTH*0.52f;
+		OKRect.y = SCREEN_HEIGHT*0.78f;
 		
 		nextSelectRect.width = SCREEN_WIDTH*0.15f;
 		nextSelectRect.height = nextSelectRect.width;

@@ -271,8 +271,8 @@ public class GUIStuff : MonoBehaviour
 		do_ExplodesRect.y = do_LockRect.yMax + do_ExplodesRect.height * 0.5f;
 		
 		// recalculate font sizes to adjust for device resolution changes.
-		do_TypeLabelStyle.fontSize = (int)((float)28 * ((float)SCREEN_WIDTH / (float)500));
-		tipBoxStyle.fontSize = (int)((float)32 * ((float)SCREEN_WIDTH / (float)500));
-		debugStyle.fontSize = (int)((float)24 * ((float)SCREEN_WIDTH / (float)500));
+		do_TypeLabelStyle.fontSize = (int)(28 * ((float)SCREEN_WIDTH / 500));
+		tipBoxStyle.fontSize = (int)(32 * ((float)SCREEN_WIDTH / 500));
+		debugStyle.fontSize = (int)(24 * ((float)SCREEN_WIDTH / 500));
 	}
 }
