@@ -126,6 +126,12 @@ public class RuleTests
 			host.Do("wait 0.5");
 			Assert.Equal(step, cam.position.y);
 		}
+		// a slower camera, as the scene may set it, shows the zoom and the way back moving.
+		cam.GetComponent<CamControl>().speed = 1f;
+		host.Do("tap Board");
+		host.Do("tap Board");
+		Assert.InRange(cam.position.y, 3.1f, 3.9f);
+		host.Do("wait 0.5");
 		host.Do("press Board");
 		for (int i = 0; i < 8; i++) host.Do("drag 200 200");
 		Assert.InRange(cam.position.x, -6.7f, -5f);
@@ -133,6 +139,9 @@ public class RuleTests
 		for (int i = 0; i < 10; i++) host.Do("drag 0 -200");
 		Assert.InRange(cam.position.z, 12f, 14.01f);
 		host.Do("release");
+		host.Do("tap bomb");
+		Assert.InRange(cam.position.x, -6.7f, -4.5f);
+		Assert.Contains("camera: Idle at (0.0, 10.0, -4.0)", host.Do("wait 1"));
 	}
 
 	[Fact]

@@ -146,6 +146,7 @@ public class CamControl : MonoBehaviour {
 				    }
 				    endZoomPosition = zoomPosition;
 				    zoomDistance = Vector3.Distance(startZoomPosition, endZoomPosition);
+				    startTime = Time.time;
 
 			    }
 			    lastClickTime = Time.time;
@@ -198,6 +199,7 @@ public class CamControl : MonoBehaviour {
 
     public void StartLeaving()
     {
+        endPosition = myTransform.position;
         startTime = Time.time;
         camState=CamState.Leaving;
     }

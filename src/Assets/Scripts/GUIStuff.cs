@@ -225,11 +225,6 @@ public class GUIStuff : MonoBehaviour
 		checkmarkRect.x = (SCREEN_WIDTH - checkmarkRect.width) / 2;
 		checkmarkRect.y = SCREEN_HEIGHT*0.75f;
 		
-		tipOKRect.width = SCREEN_WIDTH*0.15f;
-		tipOKRect.height = tipOKRect.width;
-		tipOKRect.x = tipRect.x+(tipRect.width/2) - tipOKRect.width/2;
-		tipOKRect.y = tipRect.yMax - tipOKRect.height;
-		
 		fingerDownShakerRect.width = SCREEN_WIDTH*0.3f;
 		fingerDownShakerRect.height = fingerDownShakerRect.width;
 		fingerDownShakerRect.x = (SCREEN_WIDTH - fingerDownShakerRect.width)/2;
@@ -239,6 +234,11 @@ public class GUIStuff : MonoBehaviour
 		tipRect.height = SCREEN_HEIGHT*0.2f;
 		tipRect.x = (SCREEN_WIDTH - tipRect.width)/2;
 		tipRect.y = fingerDownShakerRect.yMin - tipRect.height;
+		
+		tipOKRect.width = SCREEN_WIDTH*0.15f;
+		tipOKRect.height = tipOKRect.width;
+		tipOKRect.x = tipRect.x+(tipRect.width/2) - tipOKRect.width/2;
+		tipOKRect.y = tipRect.yMax - tipOKRect.height;
 		
 		soundRect.width = SCREEN_WIDTH*0.4f;
 		soundRect.height = soundRect.width*0.32f;
